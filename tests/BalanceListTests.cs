@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -86,7 +88,7 @@ namespace ZENLEREX.Client.Cwzz.Tests
 		[Fact]
 		public void ServerFailureShowsServerMessage()
 		{
-			string sLedger = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "SampleLedger.xml");
+			string sLedger = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleLedger.xml");
 			File.Move(sLedger, sLedger + ".bak");
 			try
 			{
@@ -130,6 +132,25 @@ namespace ZENLEREX.Client.Cwzz.Tests
 			detail.Close();
 			Ui.Click(list, "ExitButton");
 			Assert.True(list.IsDisposed);
+		}
+
+		//按下 F1 键，经表格传到窗体
+		static List<string> F1(Form f)
+		{
+			Message m = Message.Create(Grid(f).Handle, 0x100, (IntPtr)Keys.F1, IntPtr.Zero);
+			return Ui.Run(() => Grid(f).PreProcessMessage(ref m));
+		}
+
+		[Fact]
+		public void F1ShowsFormHelpOrSaysThereIsNone()
+		{
+			Cwzz_CusAccBalanceList list = Start();
+			Assert.StartsWith("客户余额表：", Assert.Single(F1(list)));
+			Cwzz_CusAccDetailList detail = new Cwzz_CusAccDetailList();
+			detail.Show();
+			Assert.Equal(new[] { "本窗体没有帮助信息。" }, F1(detail));
+			detail.Close();
+			list.Close();
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -50,6 +51,16 @@ namespace ZENLEREX.Win.Frm
 			foreach (InputComboBox cb in InputControlsStyles.Inputs(panelInput).OfType<InputComboBox>())
 				cb.SelectedIndexChanged += (sender, ea) => InputComboBoxSelectedIndexChanged?.Invoke(sender, ea);
 			base.OnLoad(e);
+		}
+
+		//F1：显示窗体的帮助（程序目录下 Help/窗体名.txt）
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (keyData != Keys.F1)
+				return base.ProcessCmdKey(ref msg, keyData);
+			string sFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", Name + ".txt");
+			MessageWindow.Show(File.Exists(sFile) ? File.ReadAllText(sFile) : "本窗体没有帮助信息。", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			return true;
 		}
 
 		//把查询条件送到服务器操作，返回表绑定到表格
