@@ -82,7 +82,7 @@ namespace ZENLEREX.Win.Common
 		}
 
 		//按样式行创建带标题的输入控件，加入容器并置为默认值
-		public static Control Create(XElement x, Control parent)
+		public static void Create(XElement x, Control parent)
 		{
 			Control ctrl;
 			if (x.Name == "HNumericUpDown")
@@ -105,7 +105,6 @@ namespace ZENLEREX.Win.Common
 				cb.DataSource = ((string)x.Attribute("Items")).Split('|').Select(s => new KeyValuePair<string, string>(s.Split('=')[0], s.Split('=').Last())).ToList();
 			}
 			Resume(ctrl);
-			return ctrl;
 		}
 
 		public static IEnumerable<Control> Inputs(Control parent)
