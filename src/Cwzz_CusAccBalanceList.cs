@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ZENLEREX.Win.Frm;
 using ZENLEREX.Win.UserControl;
 using ZENLEREX.Win.Common;
-using ZENLEREX.Client.Cwzz;
 
 namespace ZENLEREX.Client.Cwzz
 {
@@ -306,8 +305,7 @@ namespace ZENLEREX.Client.Cwzz
 		private void Cwzz_CusAccBalanceList_Load(object sender, System.EventArgs e)
 		{
 			//初始化列配置
-			ZENLEREX.Win.UserControl.InputComboBox acf=new InputComboBox();
-			acf=(ZENLEREX.Win.UserControl.InputComboBox)ZENLEREX.Win.Common.CommonFunction.FindControl(this,"AccFormat");
+			ZENLEREX.Win.UserControl.InputComboBox acf=(ZENLEREX.Win.UserControl.InputComboBox)ZENLEREX.Win.Common.CommonFunction.FindControl(this,"AccFormat");
 			ChangeHeader(acf.Value.ToString());
 
 			if (!this.AssQueryFlag)
@@ -328,7 +326,7 @@ namespace ZENLEREX.Client.Cwzz
 				//控制公司查询
 				Control CompanyIDControl=ZENLEREX.Win.Common.CommonFunction.FindControl(this,"CompanyID"); 
 				CompanyIDControl.Text=this.CompanyID;		
-				CompanyCodeControl.SelectedValue=this.CusCode.ToString().Trim();
+				CompanyCodeControl.SelectedValue=this.CusCode.Trim();
 				this.InputComboBoxSelectedIndexChanged+=new EventHandler(this.Cwzz_CusAccBalanceList_InputComboBoxSelectedIndexChanged);
 				//Do the query
 				this.Requery();
@@ -357,7 +355,7 @@ namespace ZENLEREX.Client.Cwzz
 				catch
 				{}
 			}
-			return sAccNo.ToString();
+			return sAccNo;
 		}
 		private void UserQueryCondition(out DataSet dsQueryCondition)
 		{
@@ -463,7 +461,7 @@ namespace ZENLEREX.Client.Cwzz
 		{
 			string sAccCode=string.Empty;
 			string sAccName=string.Empty;
-			DataSet dsqc=new DataSet();
+			DataSet dsqc;
 			ZENLEREX.Win.UserControl.InputComboBox CusCodeControl=(ZENLEREX.Win.UserControl.InputComboBox)ZENLEREX.Win.Common.CommonFunction.FindControl(this,"CusCode");
 
 			UserQueryCondition(out dsqc);
@@ -529,7 +527,7 @@ namespace ZENLEREX.Client.Cwzz
 				return;
 			
 			ZENLEREX.Win.UserControl.InputComboBox tempIcb=(ZENLEREX.Win.UserControl.InputComboBox)sender;
-			switch(tempIcb.Name.ToString().Trim())
+			switch(tempIcb.Name.Trim())
 			{
 				case "CusCode":
 					Requery();
@@ -640,8 +638,7 @@ namespace ZENLEREX.Client.Cwzz
 			System.Boolean bDisplay=this.AccSumButton.Pushed;
 			this.gridQuery1.Redraw =false;
 
-			ZENLEREX.Win.UserControl.InputComboBox acf=new InputComboBox();
-			acf=(ZENLEREX.Win.UserControl.InputComboBox)ZENLEREX.Win.Common.CommonFunction.FindControl(this,"AccFormat");
+			ZENLEREX.Win.UserControl.InputComboBox acf=(ZENLEREX.Win.UserControl.InputComboBox)ZENLEREX.Win.Common.CommonFunction.FindControl(this,"AccFormat");
 
 			switch(acf.Value.ToString().Trim())
 			{
@@ -688,8 +685,7 @@ namespace ZENLEREX.Client.Cwzz
 		{
 			ZENLEREX.Win.Common.AccessDataSet ads=new AccessDataSet();
 			DataSet dsin=ads.CreatInDataSet("Cwzz_CusAccBalance_QuerySome");
-			DataTable dt=new DataTable();
-			dt=dsQueryConditionForm.Tables["QueryCondition"].Copy();
+			DataTable dt=dsQueryConditionForm.Tables["QueryCondition"].Copy();
 			dsin.Tables.Add(dt);
 			DataSet dsout=new DataSet();
 			if (ZENLEREX.Win.Common.StaticVariable.sZENLEREXWebService.Execute(dsin,ref dsout))
