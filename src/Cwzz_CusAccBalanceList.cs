@@ -322,11 +322,11 @@ namespace ZENLEREX.Client.Cwzz
 				FillAccCode();
 				ZENLEREX.Win.Frm.CommonProcess comProcess=new ZENLEREX.Win.Frm.CommonProcess();
 				comProcess.BrowseRowData(this.TitleBar,"QueryCondition",this.QueryCondition);
-				ZENLEREX.Win.UserControl.InputComboBox CompanyCodeControl=(ZENLEREX.Win.UserControl.InputComboBox)ZENLEREX.Win.Common.CommonFunction.FindControl(this,"CusCode");
+				ZENLEREX.Win.UserControl.InputComboBox CusCodeControl=(ZENLEREX.Win.UserControl.InputComboBox)ZENLEREX.Win.Common.CommonFunction.FindControl(this,"CusCode");
 				//控制公司查询
 				Control CompanyIDControl=ZENLEREX.Win.Common.CommonFunction.FindControl(this,"CompanyID"); 
 				CompanyIDControl.Text=this.CompanyID;		
-				CompanyCodeControl.SelectedValue=this.CusCode.Trim();
+				CusCodeControl.SelectedValue=this.CusCode.Trim();
 				this.InputComboBoxSelectedIndexChanged+=new EventHandler(this.Cwzz_CusAccBalanceList_InputComboBoxSelectedIndexChanged);
 				//Do the query
 				this.Requery();
@@ -725,19 +725,19 @@ namespace ZENLEREX.Client.Cwzz
 		}
 		private string GetCurrentAccCodeName()
 		{
-			string sAccNo=string.Empty;
+			string sAccCodeName=string.Empty;
 			if (this.gridQuery1.GetGridDataSource()==null ||this.gridQuery1.GetGridDataSource().Rows.Count==0)
-				return sAccNo;
+				return sAccCodeName;
 			if (this.gridQuery1[this.gridQuery1.Row,"AccCode"]!=null  && this.gridQuery1[this.gridQuery1.Row,"AccCode"].ToString()!="")
 			{
 				try
 				{
-					sAccNo=this.gridQuery1[this.gridQuery1.Row,"AccCode"].ToString().Trim()+' '+this.gridQuery1[this.gridQuery1.Row,"AccName"].ToString().Trim();
+					sAccCodeName=this.gridQuery1[this.gridQuery1.Row,"AccCode"].ToString().Trim()+' '+this.gridQuery1[this.gridQuery1.Row,"AccName"].ToString().Trim();
 				}
 				catch
 				{	}
 			}
-			return sAccNo;
+			return sAccCodeName;
 
 			}
 		private string GetCurrentAccCode()
